@@ -849,6 +849,16 @@ public class MainController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The end menu's continue after running out of fuel: an ad, then the starting fuel back.
+    /// Update then closes the end menu and starts the plane again.
+    /// </summary>
+    public void continueClick() {
+        ads.GetComponent<AdmobController>().Show(0.0f);
+        allFuel = 90;
+        endGame = false;
+    }
+
     public void landingGearOffClick() {
         float visoh_limit = lowAltitude;
         float speed_limit = 300;
