@@ -153,18 +153,21 @@ public static class Commands
 		if (sc.gameScreen.activeSelf)
 		{
 			lines.Add(string.Format(CultureInfo.InvariantCulture,
-				"  cockpit: engine {0} gear {1} visors {2} {3} gauge {4} arrow {5} needle {6} compass {7} roll {8} radar {9} digits {10:F0} engine sound {11:F2}",
+				"  cockpit: engine {0} gear {1} visors {2} {3} gauge {4} arrow {5} needle {6} compass {7} roll {8} radar {9} digits {10:F0} engine sound {11:F2} clouds {12} ground tiles {13}",
 				SpriteOf("engineoff"), SpriteOf("landinggearoff_btn"), SpriteOf("visor_left"), SpriteOf("visor_right"), SpriteOf("fuel_level"),
 				SpriteOf("altup_arrow"), Angle("speedometer_arrow"), Angle("compass"), Angle("roll_back"), Angle("radar_points"),
-				((RectTransform)Named("altitude_digits").transform).anchoredPosition.y, s.airplane.GetComponent<AirplaneCabin.Airplane.AirplaneAudio>().engineSound));
+				((RectTransform)Named("altitude_digits").transform).anchoredPosition.y, s.airplane.GetComponent<AirplaneCabin.Airplane.AirplaneAudio>().engineSound,
+				s.clouds.transform.childCount, s.terrain.transform.childCount));
 		}
 		if (sc.startScreen.activeSelf)
 		{
-			lines.Add("  start: title " + SpriteOf("title") + (Named("adv").activeSelf ? ", adv \"" + TextOf("adv_text") + "\" " + SpriteOf("adv") : ""));
+			string adShown = PlayerPrefs.GetString("wazzad_showtime");
+			lines.Add("  start: title " + SpriteOf("title") + (Named("adv").activeSelf ? ", adv \"" + TextOf("adv_text") + "\" " + SpriteOf("adv") : "")
+				+ (adShown == "" ? "" : ", start-up ad shown at " + DateTime.FromBinary(long.Parse(adShown)).ToString("HH:mm:ss")));
 		}
 		if (sc.soundMenu.activeSelf)
 		{
-			lines.Add("  menu: " + TextOf("record_km_current") + ", targets " + TextOf("record_targets_current") + ", sound icon " + SpriteOf("sound"));
+			lines.Add("  menu: " + TextOf("record_km_current") + ", targets " + TextOf("record_targets_current") + ", sound icon " + SpriteOf("sound") + (s.main.clickS.mute ? ", sources muted" : ""));
 		}
 		if (sc.recordMenu.activeSelf)
 		{
@@ -179,7 +182,9 @@ public static class Commands
 		}
 		if (sc.tutorialMenu.activeSelf)
 		{
-			lines.Add("  tutorial: " + TextOf("tutor_text"));
+			IEnumerable<string> over = Enumerable.Range(0, s.tutorialMenu.transform.childCount)
+				.Select(i => s.tutorialMenu.transform.GetChild(i).gameObject).Where(go => go.activeSelf && go.name != "tutor_text").Select(go => go.name);
+			lines.Add("  tutorial: " + TextOf("tutor_text") + " [over the tutorial: " + string.Join(", ", over) + "]");
 		}
 		return string.Join(Environment.NewLine, lines);
 	}

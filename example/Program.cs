@@ -13,7 +13,7 @@ public static class Program
 	{
 		EngineHost.RegisterScene("mainscene", MainScene.Build);
 		// What the ad network's stand-in has to offer: a see-also button, given from the start.
-		WazzappsAds.SeeAlsoButton = new WazzappsAds.Button { Text = "More games", Texture = new Texture2D(64, 64, TextureFormat.RGB24, false), Action = "open the more-games page" };
+		WazzappsAds.SeeAlsoButton = new WazzappsAds.Button { Text = "More games", Texture = new Texture2D(64, 64, TextureFormat.RGB24, false) { name = "more_games" }, Action = "open the more-games page" };
 
 		MainScene.BuildLoading();
 		Image bar = GameObject.Find("loading_bar").GetComponent<Image>();

@@ -76,6 +76,12 @@ namespace UnityEngine
 			values[key] = value;
 		}
 
+		public static string GetString(string key)
+		{
+			object value;
+			return values.TryGetValue(key, out value) && value is string ? (string)value : "";
+		}
+
 		public static void SetString(string key, string value)
 		{
 			values[key] = value;
