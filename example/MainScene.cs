@@ -52,6 +52,8 @@ public class MainScene
 		s.airplane.transform.position = new Vector3(0, 60, 0);
 
 		GameObject ads = new GameObject("ads", typeof(WazzappsAds), typeof(GoogleAnalyticsV3), typeof(AdmobController));
+		// What the ad network's stand-in has to offer: a see-also button, ready from the start.
+		WazzappsAds.SeeAlsoButton = new WazzappsAds.Button { Text = "More games", Texture = new Texture2D(64, 64, TextureFormat.RGB24, false) { name = "more_games" }, Action = "open the more-games page" };
 		GameObject audio = new GameObject("audio");
 		for (int i = 0; i < 5; i++)
 		{

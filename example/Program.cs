@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Wazzapps;
 
 /// <summary>
 /// Starts the game as the engine would: the loading scene fills its bar and opens mainscene, then
@@ -12,8 +11,6 @@ public static class Program
 	public static void Main()
 	{
 		EngineHost.RegisterScene("mainscene", MainScene.Build);
-		// What the ad network's stand-in has to offer: a see-also button, given from the start.
-		WazzappsAds.SeeAlsoButton = new WazzappsAds.Button { Text = "More games", Texture = new Texture2D(64, 64, TextureFormat.RGB24, false) { name = "more_games" }, Action = "open the more-games page" };
 
 		MainScene.BuildLoading();
 		Image bar = GameObject.Find("loading_bar").GetComponent<Image>();

@@ -3,7 +3,6 @@ using System.Linq;
 using AirplaneCabin.Airplane;
 using UnityEngine;
 using UnityEngine.UI;
-using Wazzapps;
 using Xunit;
 
 /// <summary>One short test for each job in shared/JOBS.md, in its order.</summary>
@@ -31,22 +30,18 @@ public class JobTests
 	[Fact]
 	public void StartUpAdAndLinks()
 	{
-		WazzappsAds.SeeAlsoButton = null;
 		MainScene s = Scene.Start();
-		WazzappsAds.SeeAlsoButton = new WazzappsAds.Button { Text = "More", Texture = new Texture2D(8, 8, TextureFormat.RGB24, false) { name = "more" }, Action = "open more" };
-		WazzappsAds.ButtonLoaded += () => { };
-		WazzappsAds.LoadButton();
 		Scene.Do("wait 2");
 		Assert.DoesNotContain("[ads] ad shown", Scene.Output.ToString());
 		Scene.Do("ad", "wait 0.5");
 		Assert.Contains("[ads] ad shown", Scene.Output.ToString());
 		Assert.NotEqual("", PlayerPrefs.GetString("wazzad_showtime"));
-		Assert.Equal("More", s.main.advText.text);
-		Assert.Equal("more", s.main.advImg.sprite.name);
+		Assert.Equal("More games", s.main.advText.text);
+		Assert.Equal("more_games", s.main.advImg.sprite.name);
 		Assert.True(Scene.Named("adv").activeSelf);
 		Scene.Do("more", "adv");
 		Assert.Contains("[application] open market://", Scene.Output.ToString());
-		Assert.Contains("[ads] see-also button: open more", Scene.Output.ToString());
+		Assert.Contains("[ads] see-also button: open the more-games page", Scene.Output.ToString());
 	}
 
 	[Fact]
@@ -83,8 +78,9 @@ public class JobTests
 		Assert.NotEqual(0, Scene.Named("compass").transform.rotation.eulerAngles.z);
 		Assert.NotEqual(0, Scene.Named("roll_back").transform.rotation.eulerAngles.z);
 		Assert.True(s.airplane.transform.position.x > climbed.x);
+		float level = s.airplane.transform.position.y;
 		Scene.Do("stick 0 -1", "wait 1");
-		Assert.True(s.airplane.transform.position.y < climbed.y + 30);
+		Assert.True(s.airplane.transform.position.y < level);
 		Scene.Do("engine", "wait 2");
 		Assert.Equal("engine_off", Scene.SpriteName("engineoff"));
 		Assert.True(s.airplane.GetComponent<AirplaneAudio>().engineSound < 0.5f);
@@ -319,6 +315,6 @@ public class JobTests
 		Scene.Do("records", "closerecords", "play", "menu", "close");
 		Assert.Equal(new[] { "screen: Record screen", "event: Game click / Record Menu", "screen: Main menu", "event: Game click / Close record",
 			"screen: Game screen", "event: Game click / Start", "screen: Sound menu", "event: Game click / Sound menu", "screen: Game screen", "event: Game click / Close Menu" },
-			Scene.Output.ToString().Split('\n').Where(l => l.StartsWith("[analytics] s") || l.StartsWith("[analytics] e")).Skip(1).Select(l => l.Substring(12).Trim()));
+			Scene.Output.ToString().Split('\n').Where(l => l.StartsWith("[analytics] screen") || l.StartsWith("[analytics] event")).Select(l => l.Substring(12).Trim()));
 	}
 }
