@@ -152,12 +152,16 @@ public static class Commands
 				OnOff("fuel_lamp"), OnOff("altitude_lamp")) };
 		if (sc.gameScreen.activeSelf)
 		{
+			Transform points = Named("radar_points").transform;
+			Image green = Enumerable.Range(0, points.childCount).Select(i => points.GetChild(i).GetComponent<Image>()).FirstOrDefault(i => i.color == s.main.greenColor);
 			lines.Add(string.Format(CultureInfo.InvariantCulture,
-				"  cockpit: engine {0} gear {1} visors {2} {3} gauge {4} arrow {5} needle {6} compass {7} roll {8} radar {9} digits {10:F0} engine sound {11:F2} clouds {12} ground tiles {13}",
+				"  cockpit: engine {0} gear {1} visors {2} {3} gauge {4} arrow {5} needle {6} compass {7} roll {8} radar {9} green point {14} digits {10:F0} engine sound {11:F2} clouds {12} ground tiles {13}",
 				SpriteOf("engineoff"), SpriteOf("landinggearoff_btn"), SpriteOf("visor_left"), SpriteOf("visor_right"), SpriteOf("fuel_level"),
 				SpriteOf("altup_arrow"), Angle("speedometer_arrow"), Angle("compass"), Angle("roll_back"), Angle("radar_points"),
 				((RectTransform)Named("altitude_digits").transform).anchoredPosition.y, s.airplane.GetComponent<AirplaneCabin.Airplane.AirplaneAudio>().engineSound,
-				s.clouds.transform.childCount, s.terrain.transform.childCount));
+				s.clouds.transform.childCount, s.terrain.transform.childCount,
+				green == null ? "-" : ((RectTransform)green.transform).anchoredPosition.x.ToString("F0", CultureInfo.InvariantCulture)
+					+ " " + ((RectTransform)green.transform).anchoredPosition.y.ToString("F0", CultureInfo.InvariantCulture)));
 		}
 		if (sc.startScreen.activeSelf)
 		{
