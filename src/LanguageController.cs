@@ -3,9 +3,6 @@ using System.Collections.Generic;
 
 public class LanguageController : MonoBehaviour {
 
-	void Start () {
-	}
-
 	/// <summary>
 	/// The 11 tutorial texts in step order, in Russian on a Russian system, else in English.
 	/// </summary>

@@ -16,9 +16,6 @@ public class TerrainGenerator : MonoBehaviour {
 
 	private List<GameObject> tilesList = new List<GameObject>();
 
-	void Start () {
-	}
-
 	void Update () {
 		Vector3 pos = airplane.transform.position;
 		if (airplane.GetComponent<Rigidbody>().velocity.magnitude == 0) {

@@ -11,9 +11,6 @@ public class VirtualJoystick : MonoBehaviour, IPointerDownHandler, IDragHandler,
 
 	private Vector2 input = Vector2.zero;
 
-	void Start () {
-	}
-
 	public void OnPointerDown (PointerEventData eventData) {
 		OnDrag (eventData);
 	}
