@@ -655,9 +655,12 @@ public class MainController : MonoBehaviour
 
         int sum_km = countKm + currkm;
 
-        // The lifetime distance is written every frame as the stored total plus the current run.
-        // It is saved again at the next StartGame.
-        PlayerPrefs.SetInt("allkm", sum_km);
+        // The lifetime distance is the total loaded at StartGame plus the current run. Like the
+        // best distance it is only ever raised, so the frames before the first run and after
+        // Reset, where that sum is zero or stale, leave the saved total as it is.
+        if (sum_km > PlayerPrefs.GetInt("allkm")) {
+            PlayerPrefs.SetInt("allkm", sum_km);
+        }
 
         string t;
         if (Application.systemLanguage.ToString().Equals("Russian"))

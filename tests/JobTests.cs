@@ -259,9 +259,13 @@ public class JobTests
 		PlayerPrefs.SetInt("countkm", 3);
 		PlayerPrefs.SetInt("alltarget", 12);
 		PlayerPrefs.SetInt("allkm", 20);
-		Scene.Do("records");
+		Scene.Do("wait 1", "records");
 		Assert.Equal(new[] { "4", "3 km", "12", "20 km" },
 			new[] { "record_best_targets", "record_best_distance", "record_all_targets", "record_all_distance" }.Select(Scene.Text));
+		Scene.Do("closerecords", "play");
+		Scene.MoveTo(700, 2500);
+		Scene.Do("wait 0.1", "back", "wait 1", "records");
+		Assert.Equal("22 km", Scene.Text("record_all_distance"));
 	}
 
 	[Fact]
