@@ -72,7 +72,7 @@ public class MainController : MonoBehaviour
     private GameObject altupArrow;
     private float speed;
     private Vector3 lastSpeed;
-    private GameObject altutudeLamp;
+    private GameObject altitudeLamp;
     private GameObject fuelLamp;
     private GameObject altitudeDigits;
     private GameObject fuelLvl;
@@ -111,7 +111,7 @@ public class MainController : MonoBehaviour
         altupArrow = GameObject.Find("altup_arrow");
         altupText = GameObject.Find("altup_text");
         targetsCount = GameObject.Find("targets_count");
-        altutudeLamp = SFun.getChildGameObject(cabin, "altitude_lamp");
+        altitudeLamp = SFun.getChildGameObject(cabin, "altitude_lamp");
         fuelLamp = GameObject.Find("fuel_lamp");
         altitudeDigits = GameObject.Find("altitude_digits");
         radar = GameObject.Find("radar");
@@ -125,17 +125,17 @@ public class MainController : MonoBehaviour
         visor_right = GameObject.Find("visor_right");
 
         fuelLamp.SetActive(false);
-        altutudeLamp.SetActive(false);
+        altitudeLamp.SetActive(false);
         startPlane_size = SFun.getChildGameObject(GetComponent<ScreenController>().gameScreen, "startPlane").GetComponent<Terrain>().terrainData.size;
 
         // The order of AudioSource components on the object fixes which sound each field gets. It
         // needs at least five.
-        AudioSource[] all_audio_sorces = audioSources.GetComponents<AudioSource>();
-        altS = all_audio_sorces[0];
-        clickS = all_audio_sorces[1];
-        endS = all_audio_sorces[2];
-        fuelS = all_audio_sorces[3];
-        landingS = all_audio_sorces[4];
+        AudioSource[] all_audio_sources = audioSources.GetComponents<AudioSource>();
+        altS = all_audio_sources[0];
+        clickS = all_audio_sources[1];
+        endS = all_audio_sources[2];
+        fuelS = all_audio_sources[3];
+        landingS = all_audio_sources[4];
 
         mainCam = SFun.getParentGameObject(gameObject, 1);
 
@@ -143,11 +143,11 @@ public class MainController : MonoBehaviour
 		
 		WazzappsAds.AdClosed += WazzappsAds_AdClosed;
 		
-		WazzappsAds.ButtonLoaded += WazzapsAds_ButtonLoaded;
+		WazzappsAds.ButtonLoaded += WazzappsAds_ButtonLoaded;
 		WazzappsAds.LoadButton();
     }
 	
-	void WazzapsAds_ButtonLoaded()
+	void WazzappsAds_ButtonLoaded()
 	{
         advText.text = WazzappsAds.SeeAlsoButton.Text;
         Texture2D texture = WazzappsAds.SeeAlsoButton.Texture;
@@ -453,7 +453,7 @@ public class MainController : MonoBehaviour
             {
                 if (mainCam.transform.position.y < lowAltitude)
                 {
-                    altutudeLamp.SetActive(true);
+                    altitudeLamp.SetActive(true);
 
                     if (!altS.isPlaying)
                     {
@@ -471,7 +471,7 @@ public class MainController : MonoBehaviour
                 {
                     if (mainCam.transform.position.y > highAltitude)
                     {
-                        altutudeLamp.SetActive(true);
+                        altitudeLamp.SetActive(true);
 
                         if (!altS.isPlaying)
                         {
@@ -491,7 +491,7 @@ public class MainController : MonoBehaviour
                         // is active.
                         if (SFun.getChildGameObject(cabin, "altitude_l").activeSelf)
                         {
-                            altutudeLamp.SetActive(false);
+                            altitudeLamp.SetActive(false);
 
                             if (altS.isPlaying)
                             {
@@ -509,7 +509,7 @@ public class MainController : MonoBehaviour
             // continue option. The warning band inside it only lights the lamp.
             if (mainCam.transform.position.y < lowAltitudeLimit || mainCam.transform.position.y > highAltitudeLimit)
             {
-                looseGame();
+                loseGame();
             }
         }
 
@@ -628,9 +628,9 @@ public class MainController : MonoBehaviour
 
             }
             else {
-                // Running out of fuel is the only way looseGame gets ad set to true, which shows
+                // Running out of fuel is the only way loseGame gets ad set to true, which shows
                 // the continue button.
-                looseGame(true);
+                loseGame(true);
             } }
 
         if (GetComponent<ScreenController>().startScreen.activeSelf)
@@ -758,7 +758,7 @@ public class MainController : MonoBehaviour
     /// The end menu being active is the guard, so repeated calls in later frames do nothing until
     /// Reset hides it.
     /// </summary>
-    void looseGame(bool ad = false) {
+    void loseGame(bool ad = false) {
 
         if (!GetComponent<ScreenController>().endGame.activeSelf)
         {
@@ -1067,7 +1067,7 @@ public class MainController : MonoBehaviour
         // These values have to match the starting state: 90 fuel, the full gauge sprite, engine
         // off and gear down.
         allFuel = 90;
-        altutudeLamp.SetActive(false);
+        altitudeLamp.SetActive(false);
         fuelLamp.SetActive(false);
         airplane.GetComponent<AirplaneAudio>().engineSound = 0;
 

@@ -38,7 +38,7 @@ public class TutorialController : MonoBehaviour {
 	/// </summary>
 	public static List <string> tutorText = new List <string> ();
 
-	public void showTutor(int currentTutor, string tutorText, string targetPanent, string targetName){
+	public void showTutor(int currentTutor, string tutorText, string targetParent, string targetName){
 
 		this.currentTutor = currentTutor;
 
@@ -48,7 +48,7 @@ public class TutorialController : MonoBehaviour {
 
 		// Only "root" searches inside endGame; any other parent name, "root2" included, uses
 		// scene-wide GameObject.Find, which finds active objects only.
-		if (!targetPanent.Equals ("root") || targetPanent.Equals ("root2")) {
+		if (!targetParent.Equals ("root") || targetParent.Equals ("root2")) {
 			target = GameObject.Find (targetName);
 		} else {
 			target = SFun.getChildGameObject (GetComponent<ScreenController> ().endGame, targetName);
