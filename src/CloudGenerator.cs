@@ -27,18 +27,18 @@ public class CloudGenerator : MonoBehaviour {
 	/// </summary>
 	public void generateClouds(bool start,Vector3 pos){
 		int borderOffset = 0;
-		bool flag = false;
+		bool spawnBatch = false;
 
 		if(start){
 			borderOffset = -1000;
-			flag = true;
+			spawnBatch = true;
 		}else if(cloudsList.Count > 0){
 			if(pos.z > cloudsList[cloudsList.Count - 1].transform.position.z - 1000){
-				flag = true;
+				spawnBatch = true;
 			}
 		}
 
-		if(flag){
+		if(spawnBatch){
 			currentClouds = 0;
 			for (int i = 0; i < countClouds; i++) {
 				currentClouds++;

@@ -174,55 +174,55 @@ public class MainController : MonoBehaviour
         // The height spread grows by 20 for each target and is capped at positionLimit. With the
         // default of 200 it stops growing at the tenth target, so later targets sit within ±200 of
         // the base altitude.
-        int area = countTarget * 20;
+        int heightArea = countTarget * 20;
 
         // The sideways spread grows at the same rate but is capped at twice positionLimit. By
         // default it reaches ±400 at the twentieth target.
-        int oldarea = countTarget * 20;
+        int sideArea = countTarget * 20;
 
-        if (oldarea > positionLimit*2) {
-            oldarea = positionLimit*2;
+        if (sideArea > positionLimit*2) {
+            sideArea = positionLimit*2;
         }
 
-        if (area > positionLimit)
+        if (heightArea > positionLimit)
         {
-            area = positionLimit;
+            heightArea = positionLimit;
         }
        
-        // The upper bound of integer Random.Range is exclusive, so the offset runs from -area to
-        // area-1.
-        int int_x = Random.Range(-area, area);
-        int int_x2 = Random.Range(-oldarea, oldarea);
-        newPos.x += int_x2;
+        // The upper bound of integer Random.Range is exclusive, so the offset runs from -heightArea
+        // to heightArea-1.
+        int offsetY = Random.Range(-heightArea, heightArea);
+        int offsetX = Random.Range(-sideArea, sideArea);
+        newPos.x += offsetX;
         float random = Random.Range(1.0f, 3.0f);
-        float onVal;
+        float pullBack;
 
-        // onVal steps up by 0.1 for every ten targets past the tenth and stops at 0.7 once
+        // pullBack steps up by 0.1 for every ten targets past the tenth and stops at 0.7 once
         // countTarget is above 70.
         if (countTarget > 70) {
-            onVal = 0.7f;
+            pullBack = 0.7f;
         }else if (countTarget > 60) {
-            onVal = 0.6f;
+            pullBack = 0.6f;
         }else if (countTarget > 50) {
-            onVal = 0.5f;
+            pullBack = 0.5f;
         }else if (countTarget > 40) {
-            onVal = 0.4f;
+            pullBack = 0.4f;
         }else if (countTarget > 30) {
-            onVal = 0.3f;
+            pullBack = 0.3f;
         }else if (countTarget > 20) {
-            onVal = 0.2f;
+            pullBack = 0.2f;
         }else if (countTarget > 10) {
-            onVal = 0.1f;
+            pullBack = 0.1f;
         } else{
-            onVal = 0f;
+            pullBack = 0f;
         }
 
 
-        // Each target sits one farConst further along z, pulled back by farConst times onVal so
+        // Each target sits one farConst further along z, pulled back by farConst times pullBack so
         // the gaps shrink as the run goes on. With farConst 1200 and startOffset 500, target 5 is
         // at z+6500 and target 25 is at 30000 - 240 + 500 = z+30260.
-        newPos.z += countTarget * farConst - farConst * onVal + startOffset;
-        newPos.y += altitude + int_x;
+        newPos.z += countTarget * farConst - farConst * pullBack + startOffset;
+        newPos.y += altitude + offsetY;
 
         GameObject newObj = Instantiate(newTarget, newPos, Quaternion.identity) as GameObject;
         newObj.transform.parent = GetComponent<ScreenController>().gameScreen.transform;
@@ -344,17 +344,17 @@ public class MainController : MonoBehaviour
 
                     // This maps a world offset to radar pixels, where farConst of distance covers
                     // half the radar height. A target 600 ahead on a radar 300 high gives -75.
-                    float concZ = (mainCam.transform.position.z - allTargets[i].transform.position.z) / farConst * radarTransform.rect.height / 2;
-                    float concX = (mainCam.transform.position.x - allTargets[i].transform.position.x) / farConst * radarTransform.rect.width / 2;
+                    float radarZ = (mainCam.transform.position.z - allTargets[i].transform.position.z) / farConst * radarTransform.rect.height / 2;
+                    float radarX = (mainCam.transform.position.x - allTargets[i].transform.position.x) / farConst * radarTransform.rect.width / 2;
                     // The point is clamped to a third of the radar size on each axis, then limited
                     // to the unit circle, so far targets stay stuck at the rim.
-                    concX = Mathf.Clamp(concX, -radarTransform.rect.width / 3, radarTransform.rect.width/ 3);
-                    concZ = Mathf.Clamp(concZ, -radarTransform.rect.height / 3, radarTransform.rect.height/ 3);
+                    radarX = Mathf.Clamp(radarX, -radarTransform.rect.width / 3, radarTransform.rect.width/ 3);
+                    radarZ = Mathf.Clamp(radarZ, -radarTransform.rect.height / 3, radarTransform.rect.height/ 3);
 
-                    Vector2 concAnchors = new Vector2((-concX) / radarTransform.rect.width * 2, (-concZ) / radarTransform.rect.height * 2);
+                    Vector2 radarAnchors = new Vector2((-radarX) / radarTransform.rect.width * 2, (-radarZ) / radarTransform.rect.height * 2);
 
-                    concAnchors = concAnchors.magnitude > 1.0f ? concAnchors.normalized : concAnchors;
-                    pointTransform.anchoredPosition = new Vector2(concAnchors.x * radarTransform.rect.width / 2, concAnchors.y * radarTransform.rect.height / 2);
+                    radarAnchors = radarAnchors.magnitude > 1.0f ? radarAnchors.normalized : radarAnchors;
+                    pointTransform.anchoredPosition = new Vector2(radarAnchors.x * radarTransform.rect.width / 2, radarAnchors.y * radarTransform.rect.height / 2);
 
                     Vector2 size = allTargets[i].GetComponent<SpriteRenderer>().bounds.size;
 
@@ -435,8 +435,8 @@ public class MainController : MonoBehaviour
 
         // The digit strip scrolls in proportion to camera height over the altitude field. It is
         // clamped to ±startAltitude so it never scrolls out of the mask.
-        float concY = Mathf.Clamp(startAltitude - ((mask_size.y / 2) * mainCam.transform.position.y / altitude), -startAltitude, startAltitude);
-        altitudeDigits.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -concY);
+        float digitsY = Mathf.Clamp(startAltitude - ((mask_size.y / 2) * mainCam.transform.position.y / altitude), -startAltitude, startAltitude);
+        altitudeDigits.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -digitsY);
         if (startGame)
         {
             // startGame stays true until the camera passes the far z edge of the start runway
@@ -528,8 +528,8 @@ public class MainController : MonoBehaviour
 
                 // The gauge has nine sprites, one for each 10 units. Fuel 0 to 9.99 gives sprite 0
                 // and the lamp, 35 gives sprite 3, and 80 or more gives sprite 8.
-                float kef = 10;
-                if (allFuel < 1 * kef)
+                float fuelPerSprite = 10;
+                if (allFuel < 1 * fuelPerSprite)
                 {
                     fuelLvl.GetComponent<Image>().sprite = fuelLevel[0];
                     if (allFuel < 10 && !fuelLamp.activeSelf)
@@ -548,7 +548,7 @@ public class MainController : MonoBehaviour
                         }
                     }
                 }
-                else if (allFuel < 2 * kef)
+                else if (allFuel < 2 * fuelPerSprite)
                 {
                     fuelLvl.GetComponent<Image>().sprite = fuelLevel[1];
                     fuelLamp.SetActive(false);
@@ -557,7 +557,7 @@ public class MainController : MonoBehaviour
                         fuelS.Stop();
                     }
                 }
-                else if (allFuel < 3 * kef)
+                else if (allFuel < 3 * fuelPerSprite)
                 {
                     fuelLvl.GetComponent<Image>().sprite = fuelLevel[2];
                     fuelLamp.SetActive(false);
@@ -566,7 +566,7 @@ public class MainController : MonoBehaviour
                         fuelS.Stop();
                     }
                 }
-                else if (allFuel < 4 * kef)
+                else if (allFuel < 4 * fuelPerSprite)
                 {
                     fuelLvl.GetComponent<Image>().sprite = fuelLevel[3];
                     fuelLamp.SetActive(false);
@@ -575,7 +575,7 @@ public class MainController : MonoBehaviour
                         fuelS.Stop();
                     }
                 }
-                else if (allFuel < 5 * kef)
+                else if (allFuel < 5 * fuelPerSprite)
                 {
                     fuelLvl.GetComponent<Image>().sprite = fuelLevel[4];
                     fuelLamp.SetActive(false);
@@ -584,7 +584,7 @@ public class MainController : MonoBehaviour
                         fuelS.Stop();
                     }
                 }
-                else if (allFuel < 6 * kef)
+                else if (allFuel < 6 * fuelPerSprite)
                 {
                     fuelLvl.GetComponent<Image>().sprite = fuelLevel[5];
                     fuelLamp.SetActive(false);
@@ -593,7 +593,7 @@ public class MainController : MonoBehaviour
                         fuelS.Stop();
                     }
                 }
-                else if (allFuel < 7 * kef)
+                else if (allFuel < 7 * fuelPerSprite)
                 {
                     fuelLvl.GetComponent<Image>().sprite = fuelLevel[6];
                     fuelLamp.SetActive(false);
@@ -602,7 +602,7 @@ public class MainController : MonoBehaviour
                         fuelS.Stop();
                     }
                 }
-                else if (allFuel < 8 * kef)
+                else if (allFuel < 8 * fuelPerSprite)
                 {
                     fuelLvl.GetComponent<Image>().sprite = fuelLevel[7];
                     fuelLamp.SetActive(false);
@@ -662,15 +662,15 @@ public class MainController : MonoBehaviour
             PlayerPrefs.SetInt("allkm", sum_km);
         }
 
-        string t;
+        string km;
         if (Application.systemLanguage.ToString().Equals("Russian"))
         {
-            t = " км";
+            km = " км";
         }
         else {
-            t = " km";
+            km = " km";
         }
-        SFun.getChildGameObject(GetComponent<ScreenController>().soundMenu, "record_km_current").GetComponent<Text>().text = currkm.ToString()+t;
+        SFun.getChildGameObject(GetComponent<ScreenController>().soundMenu, "record_km_current").GetComponent<Text>().text = currkm.ToString()+km;
 
         cloudGen.GetComponent<CloudGenerator>().generateClouds(false, mainCam.transform.position);
 
