@@ -194,7 +194,6 @@ public class MainController : MonoBehaviour
         int offsetY = Random.Range(-heightArea, heightArea);
         int offsetX = Random.Range(-sideArea, sideArea);
         newPos.x += offsetX;
-        float random = Random.Range(1.0f, 3.0f);
         float pullBack;
 
         // pullBack steps up by 0.1 for every ten targets past the tenth and stops at 0.7 once
@@ -229,9 +228,7 @@ public class MainController : MonoBehaviour
         newObj.transform.localScale = new Vector3(30, 30, 30);
         allTargets.Add(newObj);
 
-        Vector3 newRadarPos = new Vector3(0, 0, 0);
-
-        GameObject newRadarPoint = Instantiate(newPoint, newRadarPos, Quaternion.identity) as GameObject;
+        GameObject newRadarPoint = Instantiate(newPoint, Vector3.zero, Quaternion.identity) as GameObject;
         newRadarPoint.transform.parent = radar_points.transform;
         newRadarPoint.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         newRadarPoint.transform.SetSiblingIndex(0);
@@ -390,9 +387,7 @@ public class MainController : MonoBehaviour
                                                 // The lifetime target total is the count stored at
                                                 // the start of the run plus the targets taken in
                                                 // this run. It is written again on every collection.
-                                                int sup = countTargets + countRecord;
-
-                                                PlayerPrefs.SetInt("alltarget", sup);
+                                                PlayerPrefs.SetInt("alltarget", countTargets + countRecord);
 
                                                 targetsCount.GetComponent<Text>().text = countRecord.ToString();
 
@@ -863,7 +858,6 @@ public class MainController : MonoBehaviour
     }
 
     public void landingGearOffClick() {
-        float visoh_limit = lowAltitude;
         float speed_limit = 300;
       
         if (landingGearOff)
@@ -873,7 +867,7 @@ public class MainController : MonoBehaviour
 
             // Lowering the gear counts as landing only below lowAltitude and under speed 300. The
             // plane is reset and lifted by 1 so it isn't sitting inside the ground.
-            if (mainCam.transform.position.y < visoh_limit && speed < speed_limit) {
+            if (mainCam.transform.position.y < lowAltitude && speed < speed_limit) {
                 airplane.GetComponent<ResetPosition>().DelayedReset(0);
                 startAirplaneMotion();
                 Vector3 planepos = airplane.transform.position;
@@ -892,7 +886,7 @@ public class MainController : MonoBehaviour
 
             // Raising the gear under the same limits freezes the plane on the ground. It is also
             // lowered by 1.
-            if (mainCam.transform.position.y < visoh_limit && speed < speed_limit)
+            if (mainCam.transform.position.y < lowAltitude && speed < speed_limit)
             {
                 stopAirplaneMotion();
 

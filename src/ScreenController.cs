@@ -33,8 +33,7 @@ public class ScreenController : MonoBehaviour {
 			#else
 			Wazzapps.WazzappsAds.ShowAd();
 			#endif
-			System.DateTime dt = System.DateTime.Now;
-			PlayerPrefs.SetString("wazzad_showtime", dt.ToBinary().ToString());
+			PlayerPrefs.SetString("wazzad_showtime", System.DateTime.Now.ToBinary().ToString());
 
 			if(WazzStartAdCor != null){
 				StopCoroutine(WazzStartAdCor);

@@ -187,10 +187,5 @@ namespace UnityEngine
 		{
 			return max > min ? random.Next(min, max) : min;
 		}
-
-		public static float Range(float min, float max)
-		{
-			return min + (float)random.NextDouble() * (max - min);
-		}
 	}
 }
